@@ -52,6 +52,12 @@ public class ClosingCutscene : MonoBehaviour
         yield return fader.fadeText(eighthLine, 1.0f, 1.0f, 3.0f);
         yield return fader.fadeText(eighthLine, 0.0f, 1.0f, 1.0f);
         
+        // the credits play only the first time they are seen
+        if (!playCredits)
+        {
+            yield break;
+        }
+
         // CREDITS SEQUENCE
         yield return fader.fadeText(creditsTitle, 1.0f, 1.0f, 2.0f);
         yield return fader.fadeText(creditsTitle, 0.0f, 1.0f, 1.0f);

@@ -18,7 +18,13 @@ public abstract class HostTest : IDisposable
         UnityHost.PersistentDataPath = Directory.CreateTempSubdirectory("game").FullName;
     }
 
-    public void Dispose() => UnityHost.Reset();
+    // no message or coroutine may have thrown or logged an error unless the test cleared it
+    public void Dispose()
+    {
+        string[] errors = UnityHost.Errors.ToArray();
+        UnityHost.Reset();
+        Assert.Empty(errors);
+    }
 
     protected static string SavePath => Path.Combine(Application.persistentDataPath, "gamesave.save");
 

@@ -26,6 +26,71 @@ public class MenuTests : HostTest
         AssertButton(scene.chapterThreeButton.gameObject, false);
     }
 
+    [Fact]
+    public void MenuStartSetsStoredResolution()
+    {
+        MenuScene.Build();
+        UnityHost.Frame();
+        Assert.Equal(2, PlayerPrefs.GetInt("resolution"));
+        Assert.Equal((1280, 720, true), (Screen.width, Screen.height, Screen.fullScreen));
+
+        foreach ((int setting, int width, int height) in new[] { (0, 1920, 1080), (1, 1366, 768) })
+        {
+            UnityHost.Reset();
+            PlayerPrefs.SetInt("resolution", setting);
+            MenuScene.Build();
+            UnityHost.Frame();
+            Assert.Equal((width, height), (Screen.width, Screen.height));
+        }
+    }
+
+    [Fact]
+    public void PanelsFadeOnUnscaledTimeAndSwap()
+    {
+        MenuScene scene = MenuScene.Build();
+        UnityHost.Frame();
+        Time.timeScale = 0;
+
+        scene.menu.RunShowChapters();
+        UnityHost.Run(2.2f);
+        Assert.False(scene.mainGroup.activeSelf);
+        Assert.True(scene.chapterGroup.activeSelf);
+        Assert.Equal(1f, scene.chapterGroup.GetComponent<CanvasGroup>().alpha);
+
+        scene.menu.RunHideChapters();
+        UnityHost.Run(2.2f);
+        Assert.True(scene.mainGroup.activeSelf);
+        Assert.False(scene.chapterGroup.activeSelf);
+
+        scene.menu.RunShowOptions();
+        UnityHost.Run(1.2f);
+        Assert.True(scene.optionsGroup.activeSelf);
+        Assert.Equal(1f, scene.optionsGroup.GetComponent<CanvasGroup>().alpha);
+        scene.menu.RunHideOptions();
+        UnityHost.Run(1.2f);
+        Assert.False(scene.optionsGroup.activeSelf);
+    }
+
+    [Fact]
+    public void QuitAsksTheApplicationToQuit()
+    {
+        MenuScene scene = MenuScene.Build();
+        UnityHost.Frame();
+        scene.menu.Quit();
+        Assert.True(UnityHost.QuitRequested);
+
+        UnityHost.Reset();
+        new GameObject("Demo", typeof(Assets.Scripts.Common.MenuScripts)).GetComponent<Assets.Scripts.Common.MenuScripts>().Quit();
+        Assert.True(UnityHost.QuitRequested);
+    }
+
+    [Fact]
+    public void TruncateCutsLongTextOnly()
+    {
+        Assert.Equal("Rusty...", "Rusty key".Truncate(5));
+        Assert.Equal("Key", "Key".Truncate(5));
+    }
+
     private static void AssertButton(GameObject button, bool on)
     {
         UIElementSound sound = button.GetComponent<UIElementSound>();
