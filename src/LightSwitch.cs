@@ -73,8 +73,8 @@ public class LightSwitch : MonoBehaviour
         {
             Debug.Log("updating light materials");
             // A fixture with several lights is updated once for each of them; a null entry for a
-            // light without a fixture throws here.
-            lightMaterial.UpdateMaterials(state);
+            // light without a fixture is skipped.
+            lightMaterial?.UpdateMaterials(state);
         }
 
     }

@@ -17,7 +17,7 @@ namespace UnityEngine
         internal abstract Vector3 Centre { get; }
 
         /// <summary>
-        /// Casts the ray against this collider alone; a ray that starts inside it does not hit it.
+        /// Casts the ray against this collider alone; a ray that starts inside it or on its surface does not hit it.
         /// </summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
@@ -88,7 +88,7 @@ namespace UnityEngine
         }
 
         internal static bool Inside(Vector3 p, Vector3 min, Vector3 max) =>
-            p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
+            p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
 
         internal static bool Overlap(Vector3 minA, Vector3 maxA, Vector3 minB, Vector3 maxB) =>
             minA.x < maxB.x && maxA.x > minB.x && minA.y < maxB.y && maxA.y > minB.y && minA.z < maxB.z && maxA.z > minB.z;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Assets.Scripts.UIScripts;
 using Michsky.UI.Dark;
@@ -47,7 +48,7 @@ internal class Game
         GameObject flashlight = Child("Flashlight", player, typeof(Light));
         flashlight.SetActive(false);
         controller = player.GetComponent<PlayerController>();
-        controller.walkSpeed = 100;
+        controller.walkSpeed = 10;
         controller.walkSoundsLeft = new List<AudioClip> { Clip(0.2f) };
         controller.walkSoundsRight = new List<AudioClip> { Clip(0.2f) };
         cam = Child("MainCamera", null, typeof(Camera)).GetComponent<Camera>();
@@ -89,7 +90,6 @@ internal class Game
         Child("ObjContent", objectiveLayer);
         mapLayer = Layer("MapMenu", false, "MapHeaderText", "FloorText");
         floors = new[] { Child("Ground Floor", mapLayer), Child("First Floor", mapLayer) };
-        Child("Person Marker", floors[0]).SetActive(false);
         pauseLayer = Layer("PauseMenu", false);
         readableLayer = Layer("Readable", false, "TitleTextArea", "NoteTextArea");
         wordMenu = Layer("WordMenu", false);
@@ -127,6 +127,27 @@ internal class Game
         inventoryMenu.buttonPrefab = button;
         inventoryMenu.sound = Clip(0.2f);
     }
+
+    /// <summary>
+    /// A usable at the given place: a trigger box around it and a first child whose box the camera looks at.
+    /// </summary>
+    public static GameObject Usable(string name, Vector3 at, params Type[] components)
+    {
+        GameObject usable = Child(name, null, typeof(BoxCollider));
+        usable.transform.position = at;
+        usable.GetComponent<BoxCollider>().isTrigger = true;
+        usable.GetComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+        Child("Model", usable, typeof(BoxCollider)).transform.position = at + new Vector3(0, 0.5f, 0);
+        usable.AddComponent<UsableBase>().castRange = 5;
+        usable.GetComponent<UsableBase>().interactEvent = new UnityEngine.Events.UnityEvent();
+        foreach (Type type in components)
+        {
+            usable.AddComponent(type);
+        }
+        return usable;
+    }
+
+    public string[] Popups() => notifContent.GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
 
     public static AudioClip Clip(float seconds) => AudioClip.Create("clip", (int)(seconds * 1000), 1, 1000, false);
 
