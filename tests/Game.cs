@@ -147,6 +147,50 @@ internal class Game
         return usable;
     }
 
+    /// <summary>
+    /// A door at the given place, used through its usable, with voices and a locked rattle.
+    /// </summary>
+    public static Door MakeDoor(Vector3 at)
+    {
+        GameObject doorObject = Usable("Door", at, typeof(Door), typeof(AudioSource));
+        doorObject.transform.GetChild(0).gameObject.AddComponent<Animator>();
+        doorObject.GetComponent<AudioSource>().clip = Clip(1);
+        Door door = doorObject.GetComponent<Door>();
+        door.lockedVoices = new List<AudioClip> { Clip(1) };
+        door.unlockVoices = new List<AudioClip> { Clip(1) };
+        doorObject.GetComponent<UsableBase>().interactText = "OPEN";
+        doorObject.GetComponent<UsableBase>().interactEvent.AddListener(door.TryOpenDoor);
+        return door;
+    }
+
+    /// <summary>
+    /// The prompt the player sees, or null while it is hidden.
+    /// </summary>
+    public string Prompt => interactText.activeSelf ? interactText.GetComponentInChildren<TextMeshProUGUI>().text : null;
+
+    /// <summary>
+    /// Moves the player into the trigger of a usable built at (x, 1, 3), looking at its model.
+    /// </summary>
+    public void Approach(float x = 0)
+    {
+        player.transform.position = new Vector3(x, 1, 1.5f);
+        UnityHost.Frame();
+    }
+
+    /// <summary>
+    /// Presses E, then lets the prompt catch up.
+    /// </summary>
+    public void Use(float? x = null)
+    {
+        if (x != null)
+        {
+            Approach(x.Value);
+        }
+        UnityHost.Press(KeyCode.E);
+        UnityHost.Frame();
+        UnityHost.Frame();
+    }
+
     public string[] Popups() => notifContent.GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
 
     public static AudioClip Clip(float seconds) => AudioClip.Create("clip", (int)(seconds * 1000), 1, 1000, false);

@@ -23,7 +23,7 @@ public abstract class HostTest : IDisposable
     {
         string[] errors = UnityHost.Errors.ToArray();
         UnityHost.Reset();
-        Assert.Empty(errors);
+        Assert.True(errors.Length == 0, string.Join("\n", errors));
     }
 
     protected static string SavePath => Path.Combine(Application.persistentDataPath, "gamesave.save");

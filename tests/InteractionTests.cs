@@ -14,21 +14,11 @@ public class InteractionTests : HostTest
         PlayerPrefs.SetFloat("lookSensitivity", 1);
     }
 
-    private string Prompt => game.interactText.activeSelf ? game.interactText.GetComponentInChildren<TextMeshProUGUI>().text : null;
+    private string Prompt => game.Prompt;
 
-    // walks the player into the usable's trigger at z 1 to 5, looking at its model
-    private void Approach()
-    {
-        game.player.transform.position = new Vector3(0, 1, 1.5f);
-        UnityHost.Frame();
-    }
+    private void Approach() => game.Approach();
 
-    private void Use()
-    {
-        UnityHost.Press(KeyCode.E);
-        UnityHost.Frame();
-        UnityHost.Frame();
-    }
+    private void Use() => game.Use();
 
     private void Turn(float mouseX)
     {
@@ -93,13 +83,9 @@ public class InteractionTests : HostTest
     [Fact]
     public void DoorOpensClosesAndUnlocksWithKeyAndSolvedPuzzle()
     {
-        GameObject doorObject = Game.Usable("Door", new Vector3(0, 1, 3), typeof(Door), typeof(AudioSource));
-        doorObject.transform.GetChild(0).gameObject.AddComponent<Animator>();
-        doorObject.GetComponent<AudioSource>().clip = Game.Clip(1);
-        Door door = doorObject.GetComponent<Door>();
+        Door door = Game.MakeDoor(new Vector3(0, 1, 3));
+        GameObject doorObject = door.gameObject;
         Animator animator = doorObject.GetComponentInChildren<Animator>();
-        doorObject.GetComponent<UsableBase>().interactText = "OPEN";
-        doorObject.GetComponent<UsableBase>().interactEvent.AddListener(door.TryOpenDoor);
         UnityHost.Frame();
 
         Approach();
@@ -118,8 +104,6 @@ public class InteractionTests : HostTest
         door.key = Game.Item(3, "Key");
         door.lockedObjective = Game.Goal(1, "Find the key");
         door.unlockObjective = Game.Goal(2, "Open the door");
-        door.lockedVoices = new List<AudioClip> { Game.Clip(1) };
-        door.unlockVoices = new List<AudioClip> { Game.Clip(1) };
         door.lockIcon = Game.Child("LockIcon", null);
         door.isChainedDoor = true;
         door.chainObject = Game.Child("Chain", null);
