@@ -123,8 +123,7 @@ public class InventoryMenu : MonoBehaviour
     // Close the inventory menu UI
     void hideInv()
     {
-        // The cursor is left unlocked here, unlike the map menu, which locks it on close.
-        Cursor.lockState = CursorLockMode.None;
+        Cursor.lockState = CursorLockMode.Locked;
         Cursor.visible = false;
         // Reactivate the crosshair
         foreach (GameObject menu in toDeactivate)

@@ -115,8 +115,7 @@ class ObjectiveMenu : MonoBehaviour
     // Close the objective menu UI
     void hideObj()
     {
-        // The cursor stays unlocked on close, as in the inventory menu.
-        Cursor.lockState = CursorLockMode.None;
+        Cursor.lockState = CursorLockMode.Locked;
         Cursor.visible = false;
         // Reactivate the crosshair
         foreach (GameObject menu in toDeactivate)
