@@ -29,7 +29,7 @@ namespace UnityEngine
         // pitch x positive looks down, yaw y turns right
         public Vector3 forward => new Vector3(Cos(euler.x) * Sin(euler.y), -Sin(euler.x), Cos(euler.x) * Cos(euler.y));
         public Vector3 right => new Vector3(Cos(euler.y), 0, -Sin(euler.y));
-        public Vector3 up => new Vector3(Sin(euler.x) * Sin(euler.y), Cos(euler.x), Sin(euler.x) * Cos(euler.y));
+        internal Vector3 up => new Vector3(Sin(euler.x) * Sin(euler.y), Cos(euler.x), Sin(euler.x) * Cos(euler.y));
 
         public Transform GetChild(int index) => children[index];
 

@@ -87,7 +87,9 @@ public class ChapterTests : HostTest
         UnityHost.Frame();
         demo.End();
         Assert.Equal("MAIN MENU", GameObject.Find("LoadingScreenCanvas").GetComponent<SceneLoader>().chapterTitle);
+        MenuScene before = menu;
         UnityHost.Run(2f);
+        Assert.NotSame(before, menu);
         Assert.True(menu.chapterTwoButton.interactable && menu.chapterThreeButton.interactable);
     }
 
@@ -175,6 +177,7 @@ public class ChapterTests : HostTest
             lastLine = Math.Max(lastLine, end.cutscene.eighthLine.color.a);
         }
         Assert.Equal(1f, lastLine);
+        Assert.Equal(1f, Time.timeScale);
         Assert.False(end.GetComponent<AudioSource>().isPlaying);
         UnityHost.Run(2f);
         Assert.Equal("MenuScene", SceneManager.GetActiveScene().name);

@@ -186,7 +186,9 @@ public class HudTests : HostTest
         Assert.Equal(0.5f, MenuScene.Control<Slider>(settings, "VoiceSlider").value);
         Assert.Equal((2, 0.5f), (PlayerPrefs.GetInt("resolution"), PlayerPrefs.GetFloat("lookSensitivity")));
 
+        MenuScene.Control<Toggle>(settings, "TutorialToggle").isOn = true;
         MenuScene.Control<Toggle>(settings, "InvertYToggle").isOn = true;
+        MenuScene.Control<Slider>(settings, "VoiceSlider").value = 0.25f;
         MenuScene.Control<Slider>(settings, "SensitivitySlider").value = 0.8f;
         MenuScene.Control<Slider>(settings, "SoundEffectSlider").value = 0.1f;
         MenuScene.Control<TMP_Dropdown>(settings, "ResolutionDropdown").value = 1;
@@ -197,11 +199,11 @@ public class HudTests : HostTest
         AudioMixer mixer = new AudioMixer();
         Game.Child("Volumes", null, typeof(SetVolumes)).GetComponent<SetVolumes>().mixer = mixer;
         UnityHost.Frame();
-        Assert.True(MenuScene.Control<Toggle>(settings, "InvertYToggle").isOn);
+        Assert.True(MenuScene.Control<Toggle>(settings, "InvertYToggle").isOn && MenuScene.Control<Toggle>(settings, "TutorialToggle").isOn);
         Assert.Equal(0.8f, MenuScene.Control<Slider>(settings, "SensitivitySlider").value);
         Assert.Equal(1, MenuScene.Control<TMP_Dropdown>(settings, "ResolutionDropdown").value);
         Assert.True(mixer.GetFloat("VoiceVol", out float voice));
         Assert.True(mixer.GetFloat("EffectsVol", out float effects));
-        Assert.Equal((-6.02f, -20f), ((float)System.Math.Round(voice, 2), (float)System.Math.Round(effects, 2)));
+        Assert.Equal((-12.04f, -20f), ((float)System.Math.Round(voice, 2), (float)System.Math.Round(effects, 2)));
     }
 }
