@@ -46,7 +46,7 @@ public class InteractionTests : HostTest
         Assert.Null(Prompt);
         Turn(-3);
         Assert.Equal("USE", Prompt);
-        game.player.transform.position = Vector3.zero + new Vector3(0, 1, -2);
+        game.player.transform.position = new Vector3(0, 1, -2);
         UnityHost.Frame();
         Assert.Null(Prompt);
     }
@@ -72,10 +72,11 @@ public class InteractionTests : HostTest
         Assert.Equal("USE", Prompt);
         game.objectives.objectives.Clear();
         game.inventory.inventory.Add(usable.ReqItem);
+        game.interactText.SetActive(false);
         usable.canInteract = false;
         UnityHost.Frame();
+        Assert.Null(Prompt);
         usable.canInteract = true;
-        game.interactText.SetActive(false);
         UnityHost.Frame();
         Assert.Equal("USE", Prompt);
     }
