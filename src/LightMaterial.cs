@@ -21,7 +21,7 @@ public class LightMaterial : MonoBehaviour
     public void Start()
     {
         // collect the gameobjects of all lights in this fixture
-        List<Light> childLights = gameObject.GetComponentsInChildren<Light>().ToList();
+        List<Light> childLights = gameObject.GetComponentsInChildren<Light>(true).ToList();
         // A fixture is linked to its switch through the Light components in its children.
         List<GameObject> parents = new List<GameObject>();
         childLights.ForEach(l => parents.Add(l.gameObject));

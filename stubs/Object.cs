@@ -115,16 +115,16 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-        // depth first, skipping inactive objects
-        public T[] GetComponentsInChildren<T>()
+        // depth first, skipping inactive objects unless includeInactive
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
-            if (activeInHierarchy)
+            if (includeInactive || activeInHierarchy)
             {
                 found.AddRange(components.OfType<T>());
                 foreach (Transform child in transform.children)
                 {
-                    found.AddRange(child.gameObject.GetComponentsInChildren<T>());
+                    found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
                 }
             }
             return found.ToArray();

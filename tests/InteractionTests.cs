@@ -200,6 +200,12 @@ public class InteractionTests : HostTest
     {
         Material off = new Material { name = "Off" };
         Material on = new Material { name = "On" };
+        // the switch starts first, so its lights are already off when the fixture looks for them
+        GameObject switchObject = Game.Child("Switch", null, typeof(AudioSource), typeof(LightSwitch));
+        switchObject.GetComponent<AudioSource>().clip = Game.Clip(0.2f);
+        Game.Child("Plate", switchObject);
+        GameObject offModel = Game.Child("Off", switchObject);
+        GameObject onModel = Game.Child("On", switchObject);
         GameObject lamp = Game.Child("Lamp", null, typeof(LightMaterial));
         GameObject bulb = Game.Child("Bulb", lamp, typeof(Light));
         GameObject shade = Game.Child("Shade", lamp, typeof(MeshRenderer));
@@ -209,11 +215,6 @@ public class InteractionTests : HostTest
         fixture.materialIndex = 1;
         (fixture.onMaterial, fixture.offMaterial) = (on, off);
         GameObject bare = Game.Child("BareBulb", null, typeof(Light));
-        GameObject switchObject = Game.Child("Switch", null, typeof(AudioSource), typeof(LightSwitch));
-        switchObject.GetComponent<AudioSource>().clip = Game.Clip(0.2f);
-        Game.Child("Plate", switchObject);
-        GameObject offModel = Game.Child("Off", switchObject);
-        GameObject onModel = Game.Child("On", switchObject);
         LightSwitch lightSwitch = switchObject.GetComponent<LightSwitch>();
         lightSwitch.lights = new List<GameObject> { bulb, bare };
         UnityHost.Frame();
