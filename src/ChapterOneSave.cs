@@ -7,8 +7,9 @@ public static class ChapterOneSave
     public static void CompleteChapterOne()
     {
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveBinder();
         string filePath = Application.persistentDataPath + "/gamesave.save";
-        FileStream file = File.Open(filePath, FileMode.Open);
+        using FileStream file = File.Open(filePath, FileMode.Open);
         Save data = (Save)bf.Deserialize(file);
         data.ChapterTwoUnlocked = true;
         file.SetLength(0);

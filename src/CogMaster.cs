@@ -19,14 +19,13 @@ public class CogMaster : PuzzleBase
     // Start is called before the first frame update
     public new void Start()
     {
-        // check the puzzle state in case it is already solved
-        StateHasChanged();
-
         // assign references
         audioSource = transform.Find("Lever").gameObject.GetComponent<AudioSource>();
         notifs = GameObject.Find("NotifArea").GetComponent<Notifications>();
         doorUnlockSound = transform.Find("UnlockSource").GetComponent<AudioSource>();
-        
+
+        // check the puzzle state in case it is already solved
+        StateHasChanged();
     }
 
     public new void StateHasChanged()

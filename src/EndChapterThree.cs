@@ -44,7 +44,8 @@ public class EndChapterThree : MonoBehaviour
 
         // Retrieves the save file to register that the player has seen the credits
         BinaryFormatter bf = new BinaryFormatter();
-        FileStream file = File.Open(Application.persistentDataPath + "/gamesave.save", FileMode.Open);
+        bf.Binder = new SaveBinder();
+        using FileStream file = File.Open(Application.persistentDataPath + "/gamesave.save", FileMode.Open);
         Save save = (Save)bf.Deserialize(file);
 
         // For writing to file

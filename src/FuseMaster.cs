@@ -13,10 +13,10 @@ public class FuseMaster : PuzzleBase
 
     public void Start()
     {
-        StateHasChanged();
         audioSource = transform.GetChild(0).gameObject.GetComponent<AudioSource>();
         notifs = GameObject.Find("NotifArea").GetComponent<Notifications>();
         doorUnlockSound = transform.Find("UnlockSource").GetComponent<AudioSource>();
+        StateHasChanged();
     }
 
     public void StateHasChanged()

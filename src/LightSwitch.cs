@@ -31,9 +31,10 @@ public class LightSwitch : MonoBehaviour
         foreach (GameObject light in lights)
         {
             // The LightMaterial is looked up on each light's parents, so a fixture is added once
-            // per light it holds and some entries may be null.
+            // per light it holds and some entries may be null. The light has just been switched
+            // off when state is false, so inactive objects are searched too.
             light.SetActive(state);
-            lightMaterials.Add(light.GetComponentInParent<LightMaterial>());
+            lightMaterials.Add(light.GetComponentInParent<LightMaterial>(true));
 
         }
     }

@@ -80,18 +80,23 @@ public class PickupObject : MonoBehaviour
         // run optional sound
         if (soundToPlay != null)
         {
-            // Needs an AudioSource on this object. The sound can be cut short when the object is
-            // disabled at the end.
+            // Needs an AudioSource on this object; the object is disabled only once the sound
+            // has finished.
             Sounds.PlaySound(soundToPlay, GetComponent<AudioSource>());
         }
 
         // fade out object
         Renderer renderer;
-        // Only the first child's renderer is faded; without one, the object disappears straight
-        // away.
+        // Only the first child's renderer is faded; without one, the object is not faded.
         if (transform.GetChild(0).gameObject.TryGetComponent<Renderer>(out renderer))
         {
             yield return fadeOutObject(renderer);
+        }
+
+        // let the pickup sound finish, as disabling the object stops it
+        while (soundToPlay != null && GetComponent<AudioSource>().isPlaying)
+        {
+            yield return null;
         }
 
         // disable the gameobject

@@ -21,7 +21,8 @@ public class SetVolumes : MonoBehaviour
     // gets the value of the slider to determine volume level
     public void SetVoiceLevel()
     {
-        float sliderValue = PlayerPrefs.GetFloat("voiceVolume");
+        // a missing pref reads as the settings menu's default of 0.5, not 0
+        float sliderValue = PlayerPrefs.GetFloat("voiceVolume", 0.5f);
         // Turns a 0 to 1 slider into decibels: 1 gives 0 dB, 0.5 about -6 dB, 0.1 -20 dB; 0 gives
         // negative infinity.
         mixer.SetFloat("VoiceVol", Mathf.Log10(sliderValue) * 20);
@@ -30,7 +31,7 @@ public class SetVolumes : MonoBehaviour
     // gets the value of the slider to determine volume level
     public void SetEffectsLevel()
     {
-        float sliderValue = PlayerPrefs.GetFloat("soundEffectVolume");
+        float sliderValue = PlayerPrefs.GetFloat("soundEffectVolume", 0.5f);
         mixer.SetFloat("EffectsVol", Mathf.Log10(sliderValue) * 20);
     }
 }

@@ -107,8 +107,8 @@ public class UsableBase : MonoBehaviour
                 DoInteract();
             }
         }
-        // do not interact
-        else if (!rayCollider.Raycast(ray, out RaycastHit _, castRange) && interactTextObject.activeSelf)
+        // do not interact: looking away, or the object can't be used right now
+        else if (interactTextObject.activeSelf)
         {
             HideInteractText();
             // This puts the E icon back and restores OPEN or CLOSE after a locked attempt changed

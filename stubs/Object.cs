@@ -130,8 +130,13 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInParent<T>()
+        // an object that is not active in the hierarchy finds nothing unless includeInactive
+        public T GetComponentInParent<T>(bool includeInactive = false)
         {
+            if (!includeInactive && !activeInHierarchy)
+            {
+                return default;
+            }
             for (Transform t = transform; t != null; t = t.parent)
             {
                 T component = t.gameObject.GetComponent<T>();

@@ -116,7 +116,7 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static int GetInt(string key) => Prefs.TryGetValue(key, out object value) && value is int i ? i : 0;
-        public static float GetFloat(string key) => Prefs.TryGetValue(key, out object value) && value is float f ? f : 0f;
+        public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out object value) && value is float f ? f : defaultValue;
         public static void SetInt(string key, int value) => Prefs[key] = value;
         public static void SetFloat(string key, float value) => Prefs[key] = value;
 

@@ -180,8 +180,14 @@ public class HudTests : HostTest
     [Fact]
     public void SettingsFillFromPrefsAndSaveChanges()
     {
+        // volumes set before the settings write any pref are at the default 0.5
+        AudioMixer mixer = new AudioMixer();
+        Game.Child("Volumes", null, typeof(SetVolumes)).GetComponent<SetVolumes>().mixer = mixer;
         PlayerSettings settings = MenuScene.BuildSettings(Game.Child("Options", null));
         UnityHost.Frame();
+        Assert.True(mixer.GetFloat("VoiceVol", out float voice));
+        Assert.True(mixer.GetFloat("EffectsVol", out float effects));
+        Assert.Equal((-6.02f, -6.02f), ((float)System.Math.Round(voice, 2), (float)System.Math.Round(effects, 2)));
         Assert.False(MenuScene.Control<Toggle>(settings, "TutorialToggle").isOn);
         Assert.Equal(0.5f, MenuScene.Control<Slider>(settings, "VoiceSlider").value);
         Assert.Equal((2, 0.5f), (PlayerPrefs.GetInt("resolution"), PlayerPrefs.GetFloat("lookSensitivity")));
@@ -196,14 +202,14 @@ public class HudTests : HostTest
 
         UnityHost.Reset();
         settings = MenuScene.BuildSettings(Game.Child("Options", null));
-        AudioMixer mixer = new AudioMixer();
+        mixer = new AudioMixer();
         Game.Child("Volumes", null, typeof(SetVolumes)).GetComponent<SetVolumes>().mixer = mixer;
         UnityHost.Frame();
         Assert.True(MenuScene.Control<Toggle>(settings, "InvertYToggle").isOn && MenuScene.Control<Toggle>(settings, "TutorialToggle").isOn);
         Assert.Equal(0.8f, MenuScene.Control<Slider>(settings, "SensitivitySlider").value);
         Assert.Equal(1, MenuScene.Control<TMP_Dropdown>(settings, "ResolutionDropdown").value);
-        Assert.True(mixer.GetFloat("VoiceVol", out float voice));
-        Assert.True(mixer.GetFloat("EffectsVol", out float effects));
+        Assert.True(mixer.GetFloat("VoiceVol", out voice));
+        Assert.True(mixer.GetFloat("EffectsVol", out effects));
         Assert.Equal((-12.04f, -20f), ((float)System.Math.Round(voice, 2), (float)System.Math.Round(effects, 2)));
     }
 }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Michsky.UI.Dark;
 using UnityEngine;
 using Xunit;
@@ -24,6 +26,17 @@ public class MenuTests : HostTest
 
         AssertButton(scene.chapterTwoButton.gameObject, true);
         AssertButton(scene.chapterThreeButton.gameObject, false);
+
+        // a save that holds any other type is refused before that type is built
+        UnityHost.Reset();
+        using (FileStream file = File.Create(SavePath))
+        {
+            new BinaryFormatter().Serialize(file, new List<string> { "ChapterTwoUnlocked" });
+        }
+        MenuScene.Build();
+        UnityHost.Frame();
+        Assert.StartsWith("System.Runtime.Serialization.SerializationException", Assert.Single(UnityHost.Errors));
+        UnityHost.Errors.Clear();
     }
 
     [Fact]

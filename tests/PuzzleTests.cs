@@ -128,6 +128,12 @@ public class PuzzleTests : HostTest
         game.inventory.inventory.Add(door.key);
         game.Use(18);
         Assert.False(door.isLocked);
+
+        // a master that starts with every socket already holding its gear is solved at once
+        CogMaster loaded = master.gameObject.AddComponent<CogMaster>();
+        (loaded.cogPorts, loaded.lever, loaded.indicatorLight) = (ports, lever, master.indicatorLight);
+        UnityHost.Frame();
+        AssertSolved(loaded, true);
     }
 
     [Fact]

@@ -85,7 +85,8 @@ namespace Assets.Scripts.Common
         public void LoadGame()
         {
             BinaryFormatter binaryFormatter = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/gamesave.save", FileMode.Open);
+            binaryFormatter.Binder = new SaveBinder();
+            using FileStream file = File.Open(Application.persistentDataPath + "/gamesave.save", FileMode.Open);
             Save save = (Save)binaryFormatter.Deserialize(file);
             file.Close();
 
