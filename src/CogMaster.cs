@@ -17,7 +17,7 @@ public class CogMaster : PuzzleBase
 
 
     // Start is called before the first frame update
-    public new void Start()
+    public void Start()
     {
         // assign references
         audioSource = transform.Find("Lever").gameObject.GetComponent<AudioSource>();
@@ -28,7 +28,7 @@ public class CogMaster : PuzzleBase
         StateHasChanged();
     }
 
-    public new void StateHasChanged()
+    public void StateHasChanged()
     {
         // if all of the ports are occupied
         if (cogPorts.All(p => p.contains != null))
@@ -57,7 +57,7 @@ public class CogMaster : PuzzleBase
                 SetAnimatorsActive();
 
                 // Reveal bonus
-                StartCoroutine(notifs.NotifTutorial($"Somewhere, a door has unlocked..."));
+                StartCoroutine(notifs.NotifTutorial("Somewhere, a door has unlocked..."));
 
                 // play cog puzzle unlock sound
                 doorUnlockSound.Play();

@@ -234,7 +234,7 @@ public class InventoryMenu : MonoBehaviour
         GameObject currentButton;
         List<InventoryItem> itemList = player.GetComponent<InventoryHandler>().inventory;
         // Buttons are listed in ascending id order, not pickup order.
-        List<InventoryItem> orderedList = Enumerable.ToList(itemList.OrderBy(i => i.id));
+        List<InventoryItem> orderedList = itemList.OrderBy(i => i.id).ToList();
 
         foreach (InventoryItem item in orderedList)
         {
@@ -259,7 +259,7 @@ public class InventoryMenu : MonoBehaviour
     {
         GameObject currentButton;
         List<Note> noteList = player.GetComponent<NoteHandler>().notes;
-        List<Note> orderedList = Enumerable.ToList(noteList.OrderBy(n => n.id));
+        List<Note> orderedList = noteList.OrderBy(n => n.id).ToList();
 
         foreach (Note note in orderedList)
         {

@@ -46,7 +46,7 @@ public class MachineController : MonoBehaviour
             usableBase.canInteract = false;
             invHandler.RemoveInventoryItem(machineAccepts);
             yield return PlayMachineSound();
-            StartCoroutine(notifs.NotifTutorial($"Machine used successfully"));
+            StartCoroutine(notifs.NotifTutorial("Machine used successfully"));
             invHandler.AddInventoryItem(machineGivesOnAccept);
             playerController.enabled = true;
             cameraController.enabled = true;
@@ -60,7 +60,7 @@ public class MachineController : MonoBehaviour
             var itemToUse = invHandler.inventory.Where(i => machineRejects.Contains(i)).First();
             invHandler.RemoveInventoryItem(itemToUse);
             yield return PlayMachineSound();
-            StartCoroutine(notifs.NotifTutorial($"Machine used unsuccessfully"));
+            StartCoroutine(notifs.NotifTutorial("Machine used unsuccessfully"));
             invHandler.AddInventoryItem(machineGivesOnReject);
             playerController.enabled = true;
             cameraController.enabled = true;

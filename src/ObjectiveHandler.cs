@@ -139,7 +139,7 @@ public class ObjectiveHandler : MonoBehaviour
         }
         else
         {            
-            Debug.Log($"There is no currently selected objective");
+            Debug.Log("There is no currently selected objective");
             return false;
         }
     }

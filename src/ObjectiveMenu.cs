@@ -183,9 +183,9 @@ class ObjectiveMenu : MonoBehaviour
         GameObject currentButton;
         List<Objective> objList = player.GetComponent<ObjectiveHandler>().objectives;
         // Sorting by id first keeps both the open and the completed groups in id order.
-        List<Objective> orderedList = Enumerable.ToList(objList.OrderBy(o => o.id));
-        List<Objective> incompleteList = Enumerable.ToList(orderedList.Where(o => !o.completed));
-        List<Objective> completeList = Enumerable.ToList(orderedList.Where(o => o.completed));
+        List<Objective> orderedList = objList.OrderBy(o => o.id).ToList();
+        List<Objective> incompleteList = orderedList.Where(o => !o.completed).ToList();
+        List<Objective> completeList = orderedList.Where(o => o.completed).ToList();
 
         foreach (Objective objective in incompleteList)
         {

@@ -64,7 +64,7 @@ public class PortController : MonoBehaviour
             }
             else
             {
-                StartCoroutine(notifs.NotifTutorial($"You don't have any gears."));
+                StartCoroutine(notifs.NotifTutorial("You don't have any gears."));
                 
             }
         }
