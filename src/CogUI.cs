@@ -19,8 +19,8 @@ public class CogUI : MonoBehaviour
     void Start()
     {
         // Needs "CogPlacer" whose first child holds the three named buttons.
-        Transform o = gameObject.transform.Find("CogPlacer");
-        Transform childMenu = o.transform.GetChild(0);
+        Transform cogPlacer = gameObject.transform.Find("CogPlacer");
+        Transform childMenu = cogPlacer.GetChild(0);
         largeCogButton = childMenu.Find("PlaceLarge").gameObject.GetComponent<Button>();
         mediumCogButton = childMenu.Find("PlaceMedium").gameObject.GetComponent<Button>();
         smallCogsButton = childMenu.Find("PlaceSmall").gameObject.GetComponent<Button>();

@@ -48,7 +48,7 @@ public class StatueController : MonoBehaviour
     public void TurnStatue()
     {
         var currentDir = (int)isFacing;
-        isFacing = currentDir == 3 ? (FacingDirection)0 : (FacingDirection)(currentDir + 1);
+        isFacing = isFacing == FacingDirection.East ? FacingDirection.South : (FacingDirection)(currentDir + 1);
         StartCoroutine(AnimateTurn());
     }
 
